@@ -57,9 +57,9 @@ namespace _442ToImage
                 try
                 {
                     xs = new XmlSerializer(typeof(Resolutions));
-                    // resolutions.xml lives beside the executable. Its folder is the assembly
-                    // CodeBase with the "file:\" prefix stripped.
-                    f = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", "") + "\\resolutions.xml", FileMode.Open);
+                    // resolutions.xml lives beside the executable. Its folder is the local path of
+                    // the assembly CodeBase.
+                    f = new FileStream(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath) + Path.DirectorySeparatorChar + "resolutions.xml", FileMode.Open);
                     resolutions = xs.Deserialize(f) as Resolutions;
                     f.Close();
                 }
@@ -92,7 +92,7 @@ namespace _442ToImage
                     xs = new XmlSerializer(typeof(Resolutions));
                     // FileMode.Create truncates the existing file before the enlarged list is
                     // written.
-                    f = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", "") + "\\resolutions.xml", FileMode.Create);
+                    f = new FileStream(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath) + Path.DirectorySeparatorChar + "resolutions.xml", FileMode.Create);
                     xs.Serialize(f, resolutions_new);
                     f.Close();
                 }

@@ -19,10 +19,10 @@ namespace _442ToImage
         Resolutions resolutions = new Resolutions();        //List of resolutions
 
         /// <summary>
-        /// Work folder is the executable's directory, taken from the assembly CodeBase with the
-        /// "file:\" prefix stripped. Temporary frames for Enfuse are written here.
+        /// Work folder is the executable's directory, the local path of the assembly CodeBase.
+        /// Temporary frames for Enfuse are written here.
         /// </summary>
-        string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", "");    //Work folder
+        string path = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);    //Work folder
 
         /// <summary>
         /// Each row holds coefficients for color(): R = Y + m0*U + m1*V, G = Y - m2*U - m3*V, B = Y

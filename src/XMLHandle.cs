@@ -83,8 +83,8 @@ namespace _442ToImage {
         public int quality;
         public string directory;
         /// <summary>
-        /// Determines whether new files will be given the current date as a default
-        /// or (if set to false) will share the same date as the corresponding input file.
+        /// Determines whether new files will share the same date as the corresponding input file
+        /// or (if set to false) will be given the current date as a default.
         /// </summary>
         public bool keepOriginalDate;
         /// <summary>
