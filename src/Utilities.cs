@@ -208,7 +208,7 @@ namespace _442ToImage
                 try
                 {
                     Bitmap bitmap = yuvToBitmap(fileNames[i].filename, fileNames[i].frameID, fileNames[i].footer);
-                    bitmap.Save(path + "\\" + core.ToString() + i.ToString() + ".bmp", myImageCodecInfo, myEncoderParameters);
+                    bitmap.Save(path + Path.DirectorySeparatorChar + core.ToString() + i.ToString() + ".bmp", myImageCodecInfo, myEncoderParameters);
                 }
                 catch { i--; }
             }
@@ -227,7 +227,7 @@ namespace _442ToImage
 
             for (int i = 0; i < hdr.imagesCount; i++)
             {
-                File.Delete(path + "\\" + core.ToString() + i.ToString() + ".bmp");
+                File.Delete(path + Path.DirectorySeparatorChar + core.ToString() + i.ToString() + ".bmp");
             }
         }
         /// <summary>
@@ -254,7 +254,7 @@ namespace _442ToImage
                 }
                 if (hdr.wrap != 0)
                 {
-                    options += " --wrap=" + hdr.wrap;
+                    options += " --wrap=" + new string[] { "none", "horizontal", "vertical", "both" }[hdr.wrap];
                 }
                 if (hdr.exposureWeight != 1)
                 {
@@ -286,13 +286,13 @@ namespace _442ToImage
                 }
                 if (hdr.contrastWindow != 5)
                 {
-                    options += " --contrast_window_size=" + hdr.contrastWindow;
+                    options += " --contrast-window-size=" + hdr.contrastWindow;
                 }
                 // greyProjector 0 emits nothing. Values 1 to 5 select a named projector, and 5
                 // adds the red, green and blue mixer weights.
                 if (hdr.greyProjector != 0)
                 {
-                    options += " --gray_projector=";
+                    options += " --gray-projector=";
                     switch (hdr.greyProjector)
                     {
                         case 1:
@@ -332,11 +332,11 @@ namespace _442ToImage
             if (output.directory.Length > 0)
             {
                 // The opening quote here is closed by the extension appended in the switch below.
-                options += " --output=\"" + output.directory + @"\" + output.fileNameStart + string.Format("{0:00000}", id);
+                options += " --output=\"" + output.directory + Path.DirectorySeparatorChar + output.fileNameStart + string.Format("{0:00000}", id);
             }
             else
             {
-                options += " --output=\"" + Path.GetDirectoryName(fileNames[0].filename) + @"\" + output.fileNameStart + string.Format("{0:00000}", id);
+                options += " --output=\"" + Path.GetDirectoryName(fileNames[0].filename) + Path.DirectorySeparatorChar + output.fileNameStart + string.Format("{0:00000}", id);
             }
             switch (output.format)
             {
@@ -359,7 +359,7 @@ namespace _442ToImage
             // work folder.
             for (int i = 0; i < fileNames.Length; i++)
             {
-                options += " \"" + path + "\\" + core.ToString() + i.ToString() + ".bmp\"";
+                options += " \"" + path + Path.DirectorySeparatorChar + core.ToString() + i.ToString() + ".bmp\"";
             }
 
             return options;
