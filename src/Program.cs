@@ -137,7 +137,7 @@ namespace _442ToImage
         {
             try
             {
-                using (FileStream f = new FileStream(Path.Combine(path, file), FileMode.Open))
+                using (FileStream f = File.OpenRead(Path.Combine(path, file)))
                 {
                     return new XmlSerializer(type).Deserialize(f);
                 }

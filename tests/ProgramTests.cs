@@ -4,6 +4,9 @@ using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
+// Forms under Mono and the files beside the executable are shared: one test at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace _442ToImage.Tests
 {
     public class ProgramTests
