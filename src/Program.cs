@@ -32,7 +32,7 @@ namespace _442ToImage
                 return;
             }
             Config config = (Config)read(typeof(Config), "config.xml");
-            Resolutions resolutions = (Resolutions)read(typeof(Resolutions), "resolutions.xml");
+            Utilities utilities = new Utilities((Resolutions)read(typeof(Resolutions), "resolutions.xml"));
 
             // A .422 size not in the list is added through ResolutionSetup, then looked up again.
             // A file still without a layout (framesPerFrame 0) is left out.
@@ -40,12 +40,12 @@ namespace _442ToImage
             int frames = 0;
             for (int i = 0; i < args.Length; i++)
             {
-                footers[i] = new Utilities(resolutions).getFooter(args[i]);
+                footers[i] = utilities.getFooter(args[i]);
                 if (footers[i].type == "")
                 {
                     new ResolutionSetup(args[i]).ShowDialog();
-                    resolutions = (Resolutions)read(typeof(Resolutions), "resolutions.xml");
-                    footers[i] = new Utilities(resolutions).getFooter(args[i]);
+                    utilities = new Utilities((Resolutions)read(typeof(Resolutions), "resolutions.xml"));
+                    footers[i] = utilities.getFooter(args[i]);
                 }
                 if (footers[i].framesPerFrame != 0)
                 {
@@ -62,7 +62,6 @@ namespace _442ToImage
                 }
             }
 
-            Utilities utilities = new Utilities(resolutions);
             Output output = config.output;
             HDR hdr = config.hdr;
             if (hdr.enable)
