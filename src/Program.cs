@@ -69,7 +69,16 @@ namespace _442ToImage
                 queue.Dequeue(Math.Min(hdr.startAt, queue.Count));
                 for (int id = 0; hdr.imagesCount > 0 && queue.Count >= hdr.imagesCount; id++)
                 {
-                    utilities.yuvToHDRBitmap(queue.Dequeue(hdr.imagesCount), hdr, output, 0, id);
+                    InputFile[] bracket = queue.Dequeue(hdr.imagesCount);
+                    try
+                    {
+                        utilities.yuvToHDRBitmap(bracket, hdr, output, 0, id);
+                    }
+                    catch (ArgumentException)
+                    {
+                        MessageBox.Show("Cannot convert \"" + bracket[0].filename + "\": its frame size does not match its resolution",
+                            "Conversion error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
                 }
             }
             else

@@ -98,6 +98,9 @@ namespace _442ToImage
                 }
                 catch
                 {
+                    MessageBox.Show("Error while writing \"resolutions.xml\". The resolution was not added",
+                        "Resolution setup error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
 
                 MessageBox.Show("Please inform us about missing resolution here: https://bitbucket.org/caltazo/422toimage/","Inform us",MessageBoxButtons.OK,MessageBoxIcon.Warning);
@@ -125,6 +128,11 @@ namespace _442ToImage
                 Footer footer = utilities.getFooter(filePath);
 
                 Bitmap image = utilities.yuvToBitmap(filePath, 0, footer);
+                // The previous preview is released before it is replaced.
+                if (pictureBox.Image != null)
+                {
+                    pictureBox.Image.Dispose();
+                }
 
                 // Scales to the box width for landscape frames and to the box height otherwise,
                 // keeping the aspect ratio. A 1104 x 736 frame becomes 526 x 350. Quality -1
@@ -137,6 +145,7 @@ namespace _442ToImage
                 {
                     pictureBox.Image = utilities.resizeImage(image, image.Width * pictureBox.Height / image.Height, pictureBox.Height, -1);
                 }
+                image.Dispose();
             }
         }
 

@@ -5,6 +5,7 @@ using System.Text;
 using System.Drawing;
 using System.Diagnostics;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.Reflection;
 using System.IO;
 using AForge.Imaging.Filters;
@@ -76,7 +77,7 @@ namespace _442ToImage
             {
                 int startPos = 0, readCount = 0;
                 // Frame frameID starts frameID whole frames into the file.
-                sourceStream.Seek(frameID * footer.frameSize, SeekOrigin.Begin);
+                sourceStream.Seek((long)frameID * footer.frameSize, SeekOrigin.Begin);
                 // Read may return fewer bytes than asked, so reading repeats until the buffer is
                 // full or the stream ends. Bytes past the end stay zero.
                 while ((readCount = sourceStream.Read(yuv, startPos, footer.frameSize - startPos)) > 0)
@@ -202,15 +203,25 @@ namespace _442ToImage
 
             // Each exposure is written to the work folder as <core><index>.bmp; core 2, image 3
             // gives "23.bmp". generateOptions lists the same names for Enfuse.
-            for (int i = 0; i < hdr.imagesCount; i++)
+            for (int i = 0, tries = 0; i < hdr.imagesCount; i++)
             {
-                // On any exception the index is stepped back, so the same image is tried again.
+                // On an exception the index is stepped back, so the same image is tried again. The
+                // third exception in a bracket is passed on to the caller.
                 try
                 {
-                    Bitmap bitmap = yuvToBitmap(fileNames[i].filename, fileNames[i].frameID, fileNames[i].footer);
-                    bitmap.Save(path + Path.DirectorySeparatorChar + core.ToString() + i.ToString() + ".bmp", myImageCodecInfo, myEncoderParameters);
+                    using (Bitmap bitmap = yuvToBitmap(fileNames[i].filename, fileNames[i].frameID, fileNames[i].footer))
+                    {
+                        bitmap.Save(path + Path.DirectorySeparatorChar + core.ToString() + i.ToString() + ".bmp", myImageCodecInfo, myEncoderParameters);
+                    }
                 }
-                catch { i--; }
+                catch
+                {
+                    if (++tries == 3)
+                    {
+                        throw;
+                    }
+                    i--;
+                }
             }
             string options = generateOptions(fileNames, hdr, output, core, id);
 
@@ -258,27 +269,27 @@ namespace _442ToImage
                 }
                 if (hdr.exposureWeight != 1)
                 {
-                    options += " --exposure-weight=" + hdr.exposureWeight;
+                    options += " --exposure-weight=" + hdr.exposureWeight.ToString(CultureInfo.InvariantCulture);
                 }
                 if (hdr.saturationWeight != 0.2)
                 {
-                    options += " --saturation-weight=" + hdr.saturationWeight;
+                    options += " --saturation-weight=" + hdr.saturationWeight.ToString(CultureInfo.InvariantCulture);
                 }
                 if (hdr.contrastWeight != 0)
                 {
-                    options += " --contrast-weight=" + hdr.contrastWeight;
+                    options += " --contrast-weight=" + hdr.contrastWeight.ToString(CultureInfo.InvariantCulture);
                 }
                 if (hdr.entropyWeight != 0)
                 {
-                    options += " --entropy-weight=" + hdr.entropyWeight;
+                    options += " --entropy-weight=" + hdr.entropyWeight.ToString(CultureInfo.InvariantCulture);
                 }
                 if (hdr.exposureMean != 0.5)
                 {
-                    options += " --exposure-mu=" + hdr.exposureMean;
+                    options += " --exposure-mu=" + hdr.exposureMean.ToString(CultureInfo.InvariantCulture);
                 }
                 if (hdr.exposureSigma != 0.2)
                 {
-                    options += " --exposure-sigma=" + hdr.exposureSigma;
+                    options += " --exposure-sigma=" + hdr.exposureSigma.ToString(CultureInfo.InvariantCulture);
                 }
                 if (hdr.hardMask)
                 {
@@ -546,7 +557,7 @@ namespace _442ToImage
                     footer.framesPerFrame = 1;
                     // The count is recomputed from the length, and integer division drops the 32
                     // footer bytes. 3 frames of 1625088 bytes plus the footer still give 3.
-                    footer.frameCount = (int)fileInfo.Length / footer.frameSize;
+                    footer.frameCount = (int)(fileInfo.Length / footer.frameSize);
                     return footer;
                 }
             }
@@ -697,11 +708,12 @@ namespace _442ToImage
             if (preview)
             {
                 using (var graphics = Graphics.FromImage(image))
+                using (Pen pen = new Pen(Color.Red, 2))
                 {
-                    graphics.DrawLine(new Pen(Color.Red, 2), new Point(left, 0), new Point(left, image.Height));
-                    graphics.DrawLine(new Pen(Color.Red, 2), new Point(image.Width - right, 0), new Point(image.Width - right, image.Height));
-                    graphics.DrawLine(new Pen(Color.Red, 2), new Point(0, top), new Point(image.Width, top));
-                    graphics.DrawLine(new Pen(Color.Red, 2), new Point(0, image.Height- bottom), new Point(image.Width, image.Height - bottom));
+                    graphics.DrawLine(pen, new Point(left, 0), new Point(left, image.Height));
+                    graphics.DrawLine(pen, new Point(image.Width - right, 0), new Point(image.Width - right, image.Height));
+                    graphics.DrawLine(pen, new Point(0, top), new Point(image.Width, top));
+                    graphics.DrawLine(pen, new Point(0, image.Height- bottom), new Point(image.Width, image.Height - bottom));
                 }
             }
             else

@@ -1,7 +1,10 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Xunit;
 
@@ -45,14 +48,37 @@ namespace _442ToImage.Tests
         [Fact]
         public void EnfuseAcceptsTunedOptions()
         {
-            string output = fuse(0, config =>
+            // Weights are passed with a decimal point whatever the locale.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
             {
-                config.hdr.autoMode = false;
-                config.hdr.contrastWindow = 7;
-                config.hdr.greyProjector = 1;
-                config.hdr.wrap = 1;
-            });
-            Assert.True(File.Exists(output + ".jpg"));
+                string output = fuse(0, config =>
+                {
+                    config.hdr.autoMode = false;
+                    config.hdr.contrastWindow = 7;
+                    config.hdr.greyProjector = 1;
+                    config.hdr.wrap = 1;
+                    config.hdr.exposureWeight = 0.5;
+                });
+                Assert.True(File.Exists(output + ".jpg"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void BracketThatCannotBeConvertedIsPassedOn()
+        {
+            string file = UtilitiesTests.footerFile(8, 4, 60, 10, 200);
+            Utilities utilities = new Utilities(UtilitiesTests.vga);
+            Footer footer = utilities.getFooter(file);
+
+            Task fusing = Task.Run(() => utilities.yuvToHDRBitmap(new[] { new InputFile(file, 1, footer, 0) }, new HDR { imagesCount = 1 }, new Output(), 0, 0));
+            // Wait throws once the conversion's exception is passed on, and returns false on a hang.
+            Assert.IsType<ArgumentException>(Assert.Throws<AggregateException>(() => fusing.Wait(30000)).InnerException);
         }
     }
 }

@@ -87,6 +87,19 @@ namespace _442ToImage.Tests
             Footer footer = utilities.getFooter(file);
             Assert.Equal(2, footer.frameCount);
             Assert.Equal(200, utilities.yuvToBitmap(file, 1, footer).GetPixel(7, 3).G);
+
+            // The same frame and footer written past 2 GiB into an otherwise empty file.
+            byte[] tail = File.ReadAllBytes(footerFile(8, 4, 64, 200));
+            string large = tempFile("long.yuv", new byte[0]);
+            using (FileStream f = File.OpenWrite(large))
+            {
+                f.Seek((1L << 31) + 64, SeekOrigin.Begin);
+                f.Write(tail, 0, tail.Length);
+            }
+            footer = utilities.getFooter(large);
+            Assert.Equal((1 << 25) + 2, footer.frameCount);
+            Assert.Equal(200, utilities.yuvToBitmap(large, (1 << 25) + 1, footer).GetPixel(7, 3).G);
+            File.Delete(large);
         }
 
         [Fact]
