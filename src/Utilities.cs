@@ -577,16 +577,16 @@ namespace _442ToImage
             PixelData pixelData = new PixelData();
             // U and V are read as signed bytes: 0 to 127 stay positive, and 128 to 255 become -128
             // to -1. Y 100, U 0, V 10 gives red 100 + 1.403*10 = 114.
-            int red_tmp = (int)(y + matrix[0] * (sbyte)u + matrix[1] * (sbyte)v);
+            int red = (int)(y + matrix[0] * (sbyte)u + matrix[1] * (sbyte)v);
             // Each channel is clamped to 0..255 before narrowing to byte, so out-of-range sums
             // saturate instead of wrapping.
-            if (red_tmp < 0)
+            if (red < 0)
             { 
-                red_tmp = 0; 
+                red = 0; 
             }
-            else if (red_tmp > 255)
+            else if (red > 255)
             {  
-                red_tmp = 255; 
+                red = 255; 
             }
             int green = (int)(y - matrix[2] * (sbyte)u - matrix[3] * (sbyte)v);
             if (green < 0)
@@ -606,7 +606,7 @@ namespace _442ToImage
             { 
                 blue = 255;
             }
-            pixelData.red = (byte)red_tmp;
+            pixelData.red = (byte)red;
             pixelData.green = (byte)green;
             pixelData.blue = (byte)blue;
 
