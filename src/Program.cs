@@ -87,7 +87,7 @@ namespace _442ToImage
                 ImageFormat[] formats = { ImageFormat.Bmp, ImageFormat.Jpeg, ImageFormat.Png, ImageFormat.Tiff };
                 string[] extensions = { ".bmp", ".jpg", ".png", ".tif" };
                 EncoderParameters parameters = new EncoderParameters(1);
-                parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)output.quality);
+                parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, output.quality);
 
                 for (int id = 0; !queue.IsEmpty; )
                 {

@@ -196,7 +196,7 @@ namespace _442ToImage
         {
             System.Drawing.Imaging.Encoder myEncoder = System.Drawing.Imaging.Encoder.Quality;
             EncoderParameters myEncoderParameters = new EncoderParameters(1);
-            EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, (byte)90L);
+            EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, (byte)90);
             myEncoderParameters.Param[0] = myEncoderParameter;
 
             ImageCodecInfo myImageCodecInfo = GetEncoder(ImageFormat.Bmp);
