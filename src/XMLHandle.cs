@@ -74,7 +74,7 @@ namespace _442ToImage {
     /// </summary>
     public class Output {
         /// <summary>
-        /// Enum defining one of 6 output image formats.
+        /// Enum defining one of 4 output image formats: 0 bmp, 1 jpg, 2 png, 3 tif.
         /// </summary>
         public int format;
         /// <summary>
@@ -172,7 +172,7 @@ namespace _442ToImage {
     /// </summary>
     public class Footer {
         /// <summary>
-        /// Determines the footer's structure, e.g. "NTSC_422" or "PAL_422" - see the <b>footers.xml</b> file for the full list.
+        /// Determines the footer's structure: "422" or "422H" for a .422 file, "YUVI", "YUVM", "RAWI" or "RAWM" for a file with a footer.
         /// </summary>
         public string type;
         /// <summary>
@@ -184,7 +184,7 @@ namespace _442ToImage {
         /// </summary>
         public int yRes;
         /// <summary>
-        /// Frame size in kilobytes
+        /// Frame size in bytes
         /// </summary>
         public int frameSize;
         /// <summary>
@@ -192,7 +192,7 @@ namespace _442ToImage {
         /// </summary>
         public int frameCount;
         /// <summary>
-        /// Determines whether a file is multi-frame (value of 1) or uniframe (value of 0).
+        /// Number of subframes in one frame: 1 for a single frame, 0 when the layout is unknown.
         /// </summary>
         public int framesPerFrame;
         /// <summary>
